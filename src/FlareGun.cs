@@ -28,6 +28,12 @@ public class FlareGun : MonoBehaviour {
 		checkPointPassed = true;
 	}
 	
+	// Main sends GameOver at the exit; the gun stops firing.
+	void GameOver()
+	{
+		enabled = false;
+	}
+	
 	// Update is called once per frame
 	void Update () {
 		if (reloading)
