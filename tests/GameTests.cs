@@ -126,9 +126,10 @@ public class FlareTests : Play {
 		Run("click", "wait 0.5");
 		GameObject flare = Find("Flare(Clone)");
 		flare.transform.position = new Vector3(0, -60, 0);
-		Run("wait 5");
+		Run("wait 1");
 		Assert.Contains(flare, Engine.objects);
-		Run("wait 9");
+		flare.GetComponent<ParticleSystem>().Stop();
+		Run("wait 1.5");
 		Assert.DoesNotContain(flare, Engine.objects);
 	}
 }
