@@ -68,6 +68,7 @@ public class Flare : MonoBehaviour {
 		if (transform.position.y < yMin)
 		{
 			Destruct();
+			particles.Stop();
 			return;
 		}
 		

@@ -126,10 +126,9 @@ public class FlareTests : Play {
 		Run("click", "wait 0.5");
 		GameObject flare = Find("Flare(Clone)");
 		flare.transform.position = new Vector3(0, -60, 0);
-		Run("wait 1");
+		Run("wait 0.9");
 		Assert.Contains(flare, Engine.objects);
-		flare.GetComponent<ParticleSystem>().Stop();
-		Run("wait 1.5");
+		Run("wait 0.3");
 		Assert.DoesNotContain(flare, Engine.objects);
 	}
 }
