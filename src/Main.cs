@@ -30,14 +30,14 @@ public class Main : MonoBehaviour {
 		glowStickTrigger.Triggered += HandleGlowStickTrigger;
 		Screen.lockCursor = true;
 		Screen.showCursor = false;
-		StartCoroutine(SwitchStarTitle());
+		StartCoroutine(SwitchStartTitle());
 	}
 	
 	/// <summary>
 	/// The first title shows for displayDuration, then the second title for another
 	/// displayDuration.
 	/// </summary>
-	IEnumerator SwitchStarTitle() {
+	IEnumerator SwitchStartTitle() {
 		yield return new WaitForSeconds(displayDuration);
 		startMessage = false;
 		startMessage2=true;
